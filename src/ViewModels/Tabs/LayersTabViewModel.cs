@@ -57,6 +57,11 @@ namespace Luminar4.RightPanel.ViewModels.Tabs
         /// </summary>
         public bool IsVisible { get; } = true;
 
+        public DelegateCommand TransformToolsModeCommand => _transformToolsModeCommand ??
+                                                            (_transformToolsModeCommand = new DelegateCommand(
+                                                                _mediatorContainer.ToolsCommands.Transform.Execute,
+                                                                IsTransformToolsModeCommandCanExecute));
+
         /// <summary>
         /// Binds the layers model to the document before subscribing. ImageLoadStateChanged is
         /// assigned, replacing any earlier handler, while the tool-mode action is added with +=.
