@@ -23,7 +23,7 @@ using Xunit;
 
 namespace RightPanel.Tests
 {
-    public class PanelJobsTests
+    public partial class PanelJobsTests
     {
         private readonly Host _host = new Host();
         private readonly Layer _background = new Layer { ID = 1, Name = "Background", IsRaw = true };
