@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common.Core.Events.DocumentEvents;
-using Common.Core.Interfaces;
 using Common.Core.Interfaces.Filters;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.CropEvents;
 using Common.Infrastructure.Events.Navigation;
-using Common.Infrastructure.Logics.Special;
 using Common.Infrastructure.Mediators;
 using Common.UserControls.Controls.Models;
 using Common.Web.Helpers;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Common.MVVM.DataModels;
 using Luminar4.RightPanel.ViewModels.TabButtons;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Common.Infrastructure.Logics.Special;
 using Common.Web.Helpers;
-using Luminar.Filters.Models;
 using Prism.Events;
 
 namespace Common.Infrastructure.Logics.Special

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Common.Infrastructure.MenuItems;
-using Common.MVVM;
 
 namespace Common.MVVM
 {

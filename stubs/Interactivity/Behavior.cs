@@ -1,7 +1,6 @@
 // Stand-in for the System.Windows.Interactivity library (no registry here serves it): a behavior base and
 // the attached Interaction.Behaviors collection that markup uses to attach behaviors to an element.
 using System.Collections.Specialized;
-using System.Windows;
 
 namespace System.Windows.Interactivity
 {
