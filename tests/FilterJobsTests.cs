@@ -22,13 +22,6 @@ namespace RightPanel.Tests
 {
     public partial class PanelJobsTests
     {
-        private void OpenAndRun()
-        {
-            _host.Panel.Init();
-            _host.Open(_document);
-            _host.Dispatcher.RunPending();
-        }
-
         [Fact]
         public void ButtonHighlightFollowsTheFilterChangesThatTheHostReports()
         {

@@ -36,6 +36,13 @@ namespace RightPanel.Tests
             NavigationManager.Instance.IsBrushMode = false;
         }
 
+        private void OpenAndRun()
+        {
+            _host.Panel.Init();
+            _host.Open(_document);
+            _host.Dispatcher.RunPending();
+        }
+
         private FiltersTabViewModel Tab(Luminar4.RightPanel.ViewModels.TabButtons.ITabButtonViewModel button) =>
             (FiltersTabViewModel)button.GetTab();
 
@@ -135,9 +142,7 @@ namespace RightPanel.Tests
         public void RenamingTheCurrentLayerRefreshesEveryTab()
         {
             var panel = _host.Panel;
-            panel.Init();
-            _host.Open(_document);
-            _host.Dispatcher.RunPending();
+            OpenAndRun();
 
             _background.Name = "Renamed";
             _host.EventAggregator.GetEvent<LayerNameChanged>().Publish(new LayerNameChangedParameters(_sky.ID));
@@ -152,9 +157,7 @@ namespace RightPanel.Tests
         public void GoToCropShowsTheToolsTabAndCropNavigationSelectsTheCropView()
         {
             var panel = _host.Panel;
-            panel.Init();
-            _host.Open(_document);
-            _host.Dispatcher.RunPending();
+            OpenAndRun();
             var published = new List<NavigationToViewRightPanelEnum>();
             _host.EventAggregator.GetEvent<NavigationToModuleRightPanelEvent>().Subscribe(published.Add, Prism.Events.ThreadOption.UIThread);
 
