@@ -149,6 +149,7 @@ namespace RightPanel.Tests
 
             var loadState = _host.EventAggregator.GetEvent<ImageLoadStateChangedEvent>();
             loadState.Publish(true);
+            Assert.Equal(2, requeried);
             Assert.False(layers.TransformToolsModeCommand.CanExecute());
             loadState.Publish(false);
             layers.TransformToolsModeCommand.Execute();

@@ -67,7 +67,7 @@ namespace RightPanel.Tests
             panel.HistoryButton.IsChecked = true;
             panel.HistoryButton.IsChecked = true;
             panel.HistoryButton.IsChecked = false;
-            Assert.Equal(new[] { AnalyticsEventsEnum.RPHistoryClick, AnalyticsEventsEnum.RPHistoryClick }.ToList(), Analytics.Sent.Select(x => x.analyticsEvent));
+            Assert.Equal(new[] { AnalyticsEventsEnum.RPHistoryClick }.ToList(), Analytics.Sent.Select(x => x.analyticsEvent));
             Assert.False(panel.HistoryButton.GetTab().IsSelected);
         }
 
@@ -117,6 +117,17 @@ namespace RightPanel.Tests
             _host.EventAggregator.GetEvent<CurrentLayerChanged>().Publish(_sky);
             Assert.Equal("Background", Tab(panel.EssentialsButton).LayerName);
             Assert.True(NavigationManager.Instance.IsBrushMode);
+        }
+
+        [Fact]
+        public void DocumentOpenedBeforeInitLeavesTheDefaultTabToInitAndItsLayerToTheNextChange()
+        {
+            _host.Open(_document);
+            _host.Panel.Init();
+            Assert.Same(_host.Panel.EssentialsButton.GetTab(), _host.Panel.CurrentViewModel);
+
+            _host.EventAggregator.GetEvent<CurrentLayerChanged>().Publish(_background);
+            Assert.Equal("Background", Tab(_host.Panel.EssentialsButton).LayerName);
         }
 
         [Fact]

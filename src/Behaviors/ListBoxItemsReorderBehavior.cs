@@ -52,6 +52,15 @@ namespace Luminar4.RightPanel.Behaviors
             AssociatedObject.Drop += new DragEventHandler(EndDrop);
         }
 
+        protected override void OnDetaching()
+        {
+            base.OnDetaching();
+            AssociatedObject.MouseMove -= DraggingElementPreviewMouseMove;
+            AssociatedObject.PreviewMouseLeftButtonDown -= DraggingElementPreviewMouseDown;
+            AssociatedObject.PreviewDragOver -= ListDragOver;
+            AssociatedObject.Drop -= EndDrop;
+        }
+
         private void DraggingElementPreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             // Mouse-down only records the start point; nothing is dragged until the pointer moves

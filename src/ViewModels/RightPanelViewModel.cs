@@ -188,7 +188,7 @@ namespace Luminar4.RightPanel.ViewModels
 
             HistogramIsVisible = _settings.IsHistogramVisible;
 
-            // A document event handled before Init may already have set a tab.
+            // A tab that is already current is kept.
             if (CurrentViewModel == null)
                 SetCurrentViewModelFromSettings();
         }
@@ -246,7 +246,8 @@ namespace Luminar4.RightPanel.ViewModels
 
         private void OnDocumentChanged(IImageDocument document)
         {
-            // A document can arrive before Init picked a tab; this selects the default tab then.
+            // A document can arrive before Init picked a tab; the default tab is then left to Init,
+            // which makes the buttons.
             if (CurrentViewModel == null)
                 SetCurrentViewModelFromSettings();
 
@@ -260,9 +261,9 @@ namespace Luminar4.RightPanel.ViewModels
 
         private void OnCurrentLayerChanged(ILayer layer)
         {
-            // Ignored while no document is open, and when the same layer is reported again, so
-            // brush mode is not exited and tabs are not rebuilt needlessly.
-            if (_container.CurrentImageDocument != null && _currentLayer != layer)
+            // Ignored before Init made the tabs, while no document is open, and when the same layer
+            // is reported again, so brush mode is not exited and tabs are not rebuilt needlessly.
+            if (TabButtons != null && _container.CurrentImageDocument != null && _currentLayer != layer)
             {
                 _currentLayer = layer;
                 NavigationManager.Instance.ExitBrushMode();
@@ -315,8 +316,8 @@ namespace Luminar4.RightPanel.ViewModels
 
         private void SetCurrentViewModelFromSettings()
         {
-            // No change when no button of that type exists.
-            var buttonToChange = TabButtons.FirstOrDefault(x => x.Type == GetTabFromSettings());
+            // No change when no button of that type exists, or before Init.
+            var buttonToChange = TabButtons?.FirstOrDefault(x => x.Type == GetTabFromSettings());
             if (buttonToChange == null)
                 return;
 
@@ -344,7 +345,7 @@ namespace Luminar4.RightPanel.ViewModels
         /// Returns null when the factory made no button of that type, or before Init.
         /// </summary>
         private ITabButtonViewModel GetButton(FilterGroupType filterGroupType)
-            => TabButtons.FirstOrDefault(x => x.Type == filterGroupType);
+            => TabButtons?.FirstOrDefault(x => x.Type == filterGroupType);
 
         /// <summary>
         /// When the deprecated tab is hidden while shown, the panel falls back to the default tab

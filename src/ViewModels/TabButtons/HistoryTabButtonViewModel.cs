@@ -14,9 +14,10 @@ namespace Luminar4.RightPanel.ViewModels.TabButtons
         protected override void SetTabIsChecked(bool value)
         {
             TabViewModel.IsSelected = value;
-            // Sent on every check-state change, both selecting and deselecting, because IsChecked
+            // Sent only when the tab is selected, not when another tab deselects it; IsChecked
             // calls this only on a change.
-            Analytics.SendAsync(AnalyticsEventsEnum.RPHistoryClick, null, "");
+            if (value)
+                Analytics.SendAsync(AnalyticsEventsEnum.RPHistoryClick, null, "");
         }
     }
 }

@@ -77,13 +77,15 @@ namespace Luminar4.RightPanel.ViewModels.Tabs
 
         private void OnCurrentToolModeIsChanged(NavigationToViewEnum navigationToViewEnum)
         {
-            // Makes the transform command re-query CanExecute whenever the tool mode changes.
+            // Makes the transform command re-query CanExecute whenever the tool mode changes; a
+            // load state change does the same.
             TransformToolsModeCommand.RaiseCanExecuteChanged();
         }
 
         private void OnImageLoadStateChanged()
         {
             _isManipulationEnabled = !_toolsModesModel.IsPreviewLoadState;
+            TransformToolsModeCommand.RaiseCanExecuteChanged();
         }
 
         private bool IsTransformToolsModeCommandCanExecute()
