@@ -21,7 +21,7 @@ namespace Luminar4.RightPanel.ViewModels.TabButtons
     public class MenuButtonViewModel: ObservableItem, IPanelButtonViewModel
     {
         private readonly IDAMSettings _settings;
-        private ICommonMenuItem _showHideLayerMenuItem;
+        private ICommonMenuItem _showHideHistogramMenuItem;
         /// <summary>
         /// Translated once, when the view model is built.
         /// </summary>
@@ -66,10 +66,10 @@ namespace Luminar4.RightPanel.ViewModels.TabButtons
 
         private void InitMoreMenu()
         {
-            _showHideLayerMenuItem = new MenuSelectableItem(_showHistogramPanel, HistogramCommand);
+            _showHideHistogramMenuItem = new MenuSelectableItem(_showHistogramPanel, HistogramCommand);
             // The initial check state comes from settings. Later changes arrive through
             // HistogramVisibilityChangedEvent.
-            _showHideLayerMenuItem.IsChecked = _settings.IsHistogramVisible;
+            _showHideHistogramMenuItem.IsChecked = _settings.IsHistogramVisible;
 
             var collection = new List<ICommonMenuItem>();
             collection.Add(new MenuSelectableItem("Revert to Original".Translate(), ResetAdjustmentsCommand));
@@ -86,13 +86,13 @@ namespace Luminar4.RightPanel.ViewModels.TabButtons
                 collection.Add(new MenuSeparator());
             }
 
-            collection.Add(_showHideLayerMenuItem);
+            collection.Add(_showHideHistogramMenuItem);
             MoreContextMenuItems = new ObservableCollection<ICommonMenuItem>(collection);
         }
 
         private void OnHistogramVisibilityChangedEvent(bool state)
         {
-            _showHideLayerMenuItem.IsChecked = state;
+            _showHideHistogramMenuItem.IsChecked = state;
         }
     }
 }
