@@ -165,7 +165,7 @@ namespace Luminar4.RightPanel.Behaviors
             if (moveData == null)
                 return;
 
-            var targetData = (targetItem as FrameworkElement)?.DataContext;
+            var targetData = targetItem?.DataContext;
             var parameters = new Luminar.Layers.DataModels.ItemsReorderCommandParameters(moveData, targetData);
             MoveCommand?.Execute(parameters);
         }

@@ -1,5 +1,4 @@
 using Luminar4.RightPanel.Styles;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interactivity;
@@ -40,7 +39,7 @@ namespace Luminar4.RightPanel.Behaviors
 
             if (itemIndex < AssociatedObject.SelectedIndex)
             {
-                AssociatedObject.SelectedItem = ((FrameworkElement) item).DataContext;
+                AssociatedObject.SelectedItem = item.DataContext;
                 e.Handled = true;
             }
         }
